@@ -1,0 +1,41 @@
+using UnityEngine;
+using System;
+using System.Collections;
+
+[Serializable]
+public class ExplosionPart
+{
+    public GameObject gameObject;
+    public float delay;
+    public bool hqOnly;
+    public float yOffset;
+}
+
+public class ExploControl : MonoBehaviour
+{
+    public ExplosionPart[] ambientEmitters;
+    public AudioClip exploClip;
+
+    // Use this for initialization
+    void Start()
+    {
+        float maxtime = 0;
+        if (exploClip)
+        {
+            UIManager.PlayMusic(exploClip);
+        }
+        for (int i = 0; i < ambientEmitters.Length; i++)
+        {
+            StartCoroutine(InstantiateDelayed(ambientEmitters[i]));
+            if (ambientEmitters[i].gameObject.particleEmitter)
+                maxtime = Mathf.Max(maxtime, ambientEmitters[i].delay + ambientEmitters[i].gameObject.particleEmitter.maxEnergy);
+        }
+        Destroy(gameObject, maxtime + 0.5f);
+    }
+
+    IEnumerator InstantiateDelayed(ExplosionPart go)
+    {
+        yield return new WaitForSeconds(go.delay);
+        Instantiate(go.gameObject, transform.position + (Vector3.up * go.yOffset), Quaternion.identity);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SoundManager : MonoBehaviour 
+{
+	void Awake(){
+		audio.volume = UIManager.MusicVulome;
+	}
+
+}
