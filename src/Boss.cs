@@ -86,7 +86,7 @@ public class Boss : MonoBehaviour {
 		}
 	}
 	
-	private void ApplyPlayDamage(int damage){
+	private void ApplyPlayDamage(float damage){
 		_currentHealth -= damage;
 		_flash.Flash();
 		//Boss可飞 且 生命值小于一半 且距离上次低于一半时间2s 视为低血boss会进入低血状态
