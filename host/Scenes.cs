@@ -118,13 +118,14 @@ public static class Scenes
         return setting.gameObject;
     }
 
-    // The shop slides in, and its second tween slides it out and closes it.
+    // The shop slides in, and its second tween slides it out and closes it; its guide mask starts hidden.
     static GameObject ShopPanel(GameObject ui)
     {
         GameShop shop = Placeholder.Prefab<GameShop>("Strengthen", 10);
         Tween<TweenPosition>(shop.shop, null, null, true);
         Tween<TweenPosition>(shop.shop, ui, "CloseStrengthen", false);
         shop.maskBuyBtn.AddComponent<TweenScale>();
+        shop.mask.SetActiveRecursively(false);
         return shop.gameObject;
     }
 

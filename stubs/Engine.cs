@@ -258,7 +258,7 @@ namespace UnityEngine
                 kept.Remove(o);
             }
             behaviours.RemoveAll(b => b.destroyed);
-            if (go != null && go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
+            if (!ReferenceEquals(go, null) && go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
         }
 
         internal static void KeepOnLoad(Object target)

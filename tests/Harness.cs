@@ -1,0 +1,88 @@
+// The tests' harness: each test starts from a clean engine with its own PlayerPrefs file, builds
+// the scenes as the start does, and delivers lines as the start does.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using com.joymeng.PaymentSdkV2;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    readonly string prefs = Path.GetTempFileName();
+    readonly TextWriter output = Console.Out;
+
+    protected GameTest()
+    {
+        Engine.Reset(prefs);
+        NPCManager.currentWaveNum = 1;
+        PlayerManager.currentTank = 0;
+        PlayerManager.playerScoreNum = 0;
+        PlayerManager.Invincible = PlayerManager.isDeathTip = NPCManager.destroyNPCBullet = false;
+        UIManager.gameState = UIManager.GameState.over;
+        UIManager.gameModeVal = 1;
+        UIManager.PlayIntroCinematic = true;
+        UIManager.isShowGameOver = UIManager.isInShop = UIManager.useSkill = false;
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(output);
+        File.Delete(prefs);
+    }
+
+    // Loads scene 0 and runs its first second.
+    protected static void Start()
+    {
+        Scenes.Start();
+        Engine.Run(1f);
+    }
+
+    // Delivers a line as the start does, then runs a second.
+    protected static void Send(string line)
+    {
+        Assert.Null(Program.Deliver(line.Split(' ', 3)));
+        Engine.Run(1f);
+    }
+
+    // Only the tests make the payment stand-in answer paid.
+    protected static void Paid() { PaymentJoy.answer = chargeIndex => 1; }
+
+    protected static GameObject Find(string name)
+    {
+        foreach (GameObject go in Engine.Objects)
+            if (go.active && go.name.Replace("(Clone)", "") == name) return go;
+        return null;
+    }
+
+    protected static T Find<T>(string name) where T : Component { return Find(name).GetComponent<T>(); }
+
+    protected static List<string> Panels()
+    {
+        List<string> names = new List<string>();
+        foreach (Transform panel in UIManager.UIMANAGER.transform)
+            if (panel.gameObject.active && panel.name != "SpecialEffect" && panel.name != "Music") names.Add(panel.name.Replace("(Clone)", ""));
+        return names;
+    }
+
+    // From the start through loading to a running battle of that wave, through the shop where the
+    // game offers it; from wave 2 on, without the boss when asked.
+    protected static void Battle(int wave, bool boss = true)
+    {
+        Start();
+        NPCManager.currentWaveNum = wave;
+        Send("UI ShowLoading");
+        if (!boss) NPCManager.enemyState = NPCManager.EnemyState.Clear;
+        if (Find("Strengthen")) Send("Strengthen Exit");
+    }
+
+    protected static List<GameObject> Active(string name)
+    {
+        List<GameObject> found = new List<GameObject>();
+        foreach (GameObject go in Engine.Objects)
+            if (go.active && go.name == name + "(Clone)") found.Add(go);
+        return found;
+    }
+}

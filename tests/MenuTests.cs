@@ -1,0 +1,70 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests : GameTest
+{
+    [Fact]
+    public void StartLoadsProgressShowsTheMenuAndEscapeQuitsThroughTheSdk()
+    {
+        PlayerPrefs.SetInt("gold", 77);
+        PlayerPrefs.SetInt("level3", 1);
+        PlayerPrefs.SetInt("ArmorLevel0", 4);
+        PlayerPrefs.SetString("lang", "English");
+        Scenes.Start();
+        Engine.Step();
+        Engine.Step();
+        MainMenu menu = Find<MainMenu>("MainMenu");
+        Assert.InRange(menu.scaleTrans[0].localScale.x, 0.01f, 0.99f);
+        Engine.Run(1f);
+        Assert.Equal(Vector3.one, menu.scaleTrans[0].localScale);
+        Assert.Equal(new[] { "BackGround", "MainMenu", "DayLogIn" }, Panels());
+        Assert.Equal(77, PlayerManager.playerGoldNum);
+        Assert.Equal(new[] { 1, 0, 0, 1 }, UIManager.level[..4]);
+        Assert.Equal(new[] { 1, 0, 0 }, UIManager.tank);
+        Assert.Equal(4, PlayerManager.playerAttribute[0].ArmorLevel);
+        Assert.Equal("English", UIManager.currentLang);
+
+        Send("MainMenu changeChildMenu");
+        Assert.Equal(Vector3.one, menu.childMenu.transform.localScale);
+        Send("MainMenu changeChildMenu");
+        Assert.Equal(new Vector3(1, 0, 1), menu.childMenu.transform.localScale);
+
+        Send("key Escape");
+        Assert.True(Engine.quit);
+    }
+
+    [Fact]
+    public void NextDayReturnRaisesTheStreakAndCollectingPaysThatDay()
+    {
+        PlayerPrefs.SetInt("preDay", DateTime.Now.Day - 1);
+        PlayerPrefs.SetInt("dayLogIndex", 2);
+        Start();
+        Assert.Equal(3, UIManager.dayLogIndex);
+        Send("DayLogIn ReceiveRewards");
+        Engine.Run(0.1f);
+        Assert.Equal(350, PlayerManager.playerGoldNum);
+        Assert.DoesNotContain("DayLogIn", Panels());
+        Assert.Equal(DateTime.Now.Day, PlayerPrefs.GetInt("preDay", 0));
+        Assert.Equal(350, PlayerPrefs.GetInt("gold", 0));
+    }
+
+    [Theory]
+    [InlineData(-1, 4, 4)]
+    [InlineData(-3, 3, 0)]
+    public void StreakStopsAtFourAndAGapResetsIt(int daysAgo, int streak, int expected)
+    {
+        PlayerPrefs.SetInt("preDay", DateTime.Now.Day + daysAgo);
+        PlayerPrefs.SetInt("dayLogIndex", streak);
+        Start();
+        Assert.Equal(expected, UIManager.dayLogIndex);
+    }
+
+    [Fact]
+    public void NoLogInPanelTheSameDay()
+    {
+        PlayerPrefs.SetInt("preDay", DateTime.Now.Day);
+        Start();
+        Assert.DoesNotContain("DayLogIn", Panels());
+    }
+}
