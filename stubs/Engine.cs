@@ -13,6 +13,8 @@ namespace UnityEngine
     public static class Engine
     {
         public const float FrameTime = 0.02f;
+        // A time this close counts as reached: sums of frame steps drift in float.
+        const float Epsilon = 1e-4f;
         // Every error logged (a missing receiver, an exception in a script), for the tests to check.
         public static readonly List<string> errors = new List<string>();
         public static bool quit;
@@ -96,9 +98,10 @@ namespace UnityEngine
             RunCoroutines();
             Broadcast("LateUpdate");
             Input.EndFrame();
-            List<KeyValuePair<Object, float>> due = destroys.FindAll(d => d.Value <= Time.time);
-            destroys.RemoveAll(d => d.Value <= Time.time);
+            List<KeyValuePair<Object, float>> due = destroys.FindAll(d => d.Value <= Time.time + Epsilon);
+            destroys.RemoveAll(d => d.Value <= Time.time + Epsilon);
             foreach (KeyValuePair<Object, float> d in due) DestroyNow(d.Key);
+            PlayerPrefs.Save();
         }
 
         static bool Running(MonoBehaviour b) { return !b.destroyed && b.enabled && b.gameObject.activeInHierarchy; }
@@ -370,7 +373,7 @@ namespace UnityEngine
                 if (!routines.Contains(r)) continue;
                 if (r.owner.destroyed || !r.owner.gameObject.activeInHierarchy) { routines.Remove(r); continue; }
                 AsyncOperation load = r.wait as AsyncOperation;
-                bool ready = r.wait is WaitForSeconds ? Time.time >= r.until : load != null ? load.isDone : frame > r.frame;
+                bool ready = r.wait is WaitForSeconds ? Time.time + Epsilon >= r.until : load != null ? load.isDone : frame > r.frame;
                 if (ready && !Advance(r)) routines.Remove(r);
             }
         }
@@ -392,7 +395,7 @@ namespace UnityEngine
             {
                 if (!invokes.Contains(i)) continue;
                 if (i.owner.destroyed) { invokes.Remove(i); continue; }
-                if (!i.owner.gameObject.activeInHierarchy || Time.time < i.time || i.frame == frame) continue;
+                if (!i.owner.gameObject.activeInHierarchy || Time.time + Epsilon < i.time || i.frame == frame) continue;
                 if (i.rate > 0) i.time += i.rate; else invokes.Remove(i);
                 Call(i.owner, i.method);
             }

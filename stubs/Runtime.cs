@@ -114,13 +114,19 @@ namespace UnityEngine
         }
     }
 
-    // Kept in a file, one "key<TAB>value" a line, written at every change.
+    // Kept in a file, one "key<TAB>value" a line.
     public static class PlayerPrefs
     {
         static string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "TankGame", "PlayerPrefs.txt");
         static Dictionary<string, string> values;
+        static bool dirty;
 
-        internal static void Use(string path) { file = path; values = null; }
+        internal static void Use(string path)
+        {
+            file = path;
+            values = null;
+            dirty = false;
+        }
 
         static Dictionary<string, string> Values
         {
@@ -143,6 +149,14 @@ namespace UnityEngine
         static void Set(string key, string value)
         {
             Values[key] = value;
+            dirty = true;
+        }
+
+        // Written at the end of the frame that changed it.
+        internal static void Save()
+        {
+            if (!dirty) return;
+            dirty = false;
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(file)));
             List<string> lines = new List<string>();
             foreach (KeyValuePair<string, string> pair in values) lines.Add(pair.Key + "\t" + pair.Value);

@@ -42,7 +42,6 @@ public class MenuTests : GameTest
         Start();
         Assert.Equal(3, UIManager.dayLogIndex);
         Send("DayLogIn ReceiveRewards");
-        Engine.Run(0.1f);
         Assert.Equal(350, PlayerManager.playerGoldNum);
         Assert.DoesNotContain("DayLogIn", Panels());
         Assert.Equal(DateTime.Now.Day, PlayerPrefs.GetInt("preDay", 0));
