@@ -66,7 +66,7 @@ public static class Program
         return Send(words[0], words[1], words.Length > 2 ? words[2] : null);
     }
 
-    static string NameOf(GameObject go) { return go.name.Replace("(Clone)", ""); }
+    public static string NameOf(GameObject go) { return go.name.Replace("(Clone)", ""); }
 
     // Sends the message to the first active object of that name that has it, the argument made
     // into what the method takes: a GameObject of that name (a tapped button), a number or a text.
@@ -110,15 +110,21 @@ public static class Program
         return found ? "nothing on " + objectName + " answers " + message : "no active object named " + objectName;
     }
 
-    // The active panels, each active label's text, and in battle the player's HP and score.
-    public static string Screen()
+    // The names of the active panels under the UI root.
+    public static List<string> Panels()
     {
-        StringBuilder s = new StringBuilder("--- " + UIManager.gameState + ", t=" + Time.time.ToString("F1", Invariant) + "s\n");
         List<string> panels = new List<string>();
         if (UIManager.UIMANAGER)
             foreach (Transform panel in UIManager.UIMANAGER.transform)
                 if (panel.gameObject.active && panel.name != "SpecialEffect" && panel.name != "Music") panels.Add(NameOf(panel.gameObject));
-        s.Append("panels: ").Append(string.Join(", ", panels)).Append('\n');
+        return panels;
+    }
+
+    // The active panels, each active label's text, and in battle the player's HP and score.
+    public static string Screen()
+    {
+        StringBuilder s = new StringBuilder("--- " + UIManager.gameState + ", t=" + Time.time.ToString("F1", Invariant) + "s\n");
+        s.Append("panels: ").Append(string.Join(", ", Panels())).Append('\n');
         foreach (GameObject go in Engine.Objects)
         {
             UILabel label = go.active ? go.GetComponent<UILabel>() : null;

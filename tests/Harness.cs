@@ -53,19 +53,13 @@ public abstract class GameTest : IDisposable
     protected static GameObject Find(string name)
     {
         foreach (GameObject go in Engine.Objects)
-            if (go.active && go.name.Replace("(Clone)", "") == name) return go;
+            if (go.active && Program.NameOf(go) == name) return go;
         return null;
     }
 
     protected static T Find<T>(string name) where T : Component { return Find(name).GetComponent<T>(); }
 
-    protected static List<string> Panels()
-    {
-        List<string> names = new List<string>();
-        foreach (Transform panel in UIManager.UIMANAGER.transform)
-            if (panel.gameObject.active && panel.name != "SpecialEffect" && panel.name != "Music") names.Add(panel.name.Replace("(Clone)", ""));
-        return names;
-    }
+    protected static List<string> Panels() { return Program.Panels(); }
 
     // From the start through loading to a running battle of that wave, through the shop where the
     // game offers it; from wave 2 on, without the boss when asked.
