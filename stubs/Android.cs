@@ -14,8 +14,6 @@ namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
-        internal readonly object instance;
-        internal AndroidJavaObject(object instance) { this.instance = instance; }
         public void Dispose() { }
     }
 
@@ -23,7 +21,7 @@ namespace UnityEngine
     {
         readonly Type type;
 
-        public AndroidJavaClass(string className) : base(null)
+        public AndroidJavaClass(string className)
         {
             type = typeof(AndroidJavaClass).Assembly.GetType(className, true);
         }
@@ -33,7 +31,7 @@ namespace UnityEngine
         public T GetStatic<T>(string fieldName)
         {
             object value = type.GetField(fieldName, BindingFlags.Public | BindingFlags.Static).GetValue(null);
-            if (typeof(T) == typeof(AndroidJavaObject) && !(value is AndroidJavaObject)) value = new AndroidJavaObject(value);
+            if (typeof(T) == typeof(AndroidJavaObject) && !(value is AndroidJavaObject)) value = new AndroidJavaObject();
             return (T)value;
         }
 
@@ -68,9 +66,5 @@ namespace com.joymeng.PaymentSdkV2
         // -1 while no charge of that index was sent.
         public static int getResult(int chargeIndex) { return sent.Contains(chargeIndex) ? answer(chargeIndex) : -1; }
         public static void exitGame(AndroidJavaObject activity) { Application.Quit(); }
-        public static bool haveEndlessMode() { return false; }
-        public static bool haveMoreGame() { return false; }
-        public static void startMoreGame(AndroidJavaObject activity) { Debug.Log("startMoreGame"); }
-        public static bool isMusicon() { return true; }
     }
 }

@@ -73,7 +73,7 @@ namespace UnityEngine
         public bool enabled = true;
         Material instance;
         // Each renderer gets its own material on first use, as in Unity.
-        public Material material { get { return instance ?? (instance = new Material()); } set { instance = value; } }
+        public Material material { get { return instance ?? (instance = new Material()); } }
     }
 
     public class MeshRenderer : Renderer { }

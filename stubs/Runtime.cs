@@ -117,7 +117,7 @@ namespace UnityEngine
     // Kept in a file, one "key<TAB>value" a line.
     public static class PlayerPrefs
     {
-        static string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "TankGame", "PlayerPrefs.txt");
+        static string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "TankGame", "PlayerPrefs.txt");
         static Dictionary<string, string> values;
         static bool dirty;
 
