@@ -1,7 +1,7 @@
 // The start: does the Unity player's part. It loads scene 0, then reads one line at a time from
 // standard input, delivers it as a tap, key or touch would, runs a second of frames and prints the
 // screen. Lines:
-//   <object> <message> [<argument>]   send a message to the active object of that name
+//   <object> <message> [<argument>]   send a button's message to the active object of that name
 //   key <KeyCode>                      press a key for a frame
 //   touch <finger> <x> <y>             put a finger on the screen there, or move it
 //   release <finger>                   lift the finger
@@ -33,6 +33,19 @@ public static class Program
         }
     }
 
+    // The buttons of the scene: what a tap can send, as "<object> <message>", or with the only
+    // argument that button sends.
+    static readonly HashSet<string> Buttons = new HashSet<string>
+    {
+        "UI ShowLevel", "UI ShowSetting", "UI ShowMainMenu", "UI ShowSelectTanks", "UI ShowLoading", "UI ShowPause", "UI ClosePause",
+        "UI ShowStrengthen shopButton", "UI onBuyTankClick", "UI onFullAttributeClick", "UI onTreatureClick", "UI onDoubleGoldClick",
+        "UI onInvincibleClick", "DayLogIn ReceiveRewards", "MainMenu changeChildMenu", "Levels SelectLevel", "SelectTanks SelectTank",
+        "SelectTanks OnStronggerClick", "Loading OnInvicinbleClick", "Strengthen AttributeChange", "Strengthen ShopReset", "Strengthen Exit",
+        "GamePause PausePanel", "GamePause buyBuffer", "GameOver PausePanel", "Setting ChangeLang", "Setting SetQuality",
+        "GameQuality SetQuality", "GameMode SelectGameMode", "PubPicture OnPicClick", "PubPicture OnCloseClick",
+        "PaymentTips surePayment", "PaymentTips notPayment", "NewTips CloseThis"
+    };
+
     static CultureInfo Invariant { get { return CultureInfo.InvariantCulture; } }
 
     // Delivers one line; returns why it could not, or null.
@@ -63,6 +76,7 @@ public static class Program
                 return null;
         }
         if (words.Length < 2) return "usage: <object> <message> [<argument>]";
+        if (!Buttons.Contains(words[0] + " " + words[1]) && !Buttons.Contains(string.Join(" ", words))) return string.Join(" ", words) + " is not a button of the scene";
         return Send(words[0], words[1], words.Length > 2 ? words[2] : null);
     }
 

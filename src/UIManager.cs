@@ -236,7 +236,7 @@ public class UIManager : MonoBehaviour {
 		isInShop = false;
 		SaveData();
 		shopCaller.active = true;
-		shopCaller.SendMessage("closeShopCallback");
+		shopCaller.SendMessage("closeShopCallback",SendMessageOptions.DontRequireReceiver);
 	}
 
 	void ShowGameScene () {

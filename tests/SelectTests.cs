@@ -87,6 +87,7 @@ public class SelectTests : GameTest
         PlayerPrefs.SetInt("level1", 1);
         Start();
         Send("UI ShowLevel");
+        Assert.EndsWith("is not a button of the scene", Program.Deliver("Levels onBuyVersionPayResult 1".Split(' ')));
         Send("Levels SelectLevel 2");
         Assert.Contains("PubPicture", Panels());
         Assert.Contains("PaymentTips", Panels());

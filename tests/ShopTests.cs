@@ -65,6 +65,8 @@ public class ShopTests : GameTest
         for (int i = 0; i < guns; i++) Send("Strengthen AttributeChange Button2");
         Assert.Equal(shown, Find<GameShop>("Strengthen").mask.active);
         Assert.Equal(guns / 3, PlayerPrefs.GetInt("isHasMask", 0));
+        Send("Strengthen Exit");
+        Assert.Empty(Engine.errors);
     }
 
     [Fact]
