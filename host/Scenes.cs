@@ -58,7 +58,9 @@ public static class Scenes
         manager.newTipsPrefab = Placeholder.Prefab<NewTips>("NewTips", 1).gameObject;
         manager.pubPicturePrefab = Placeholder.Prefab<PubPicture>("PubPicture", 1).gameObject;
         manager.paymentTipsPrefab = Placeholder.Prefab<PaymentTips>("PaymentTips", 1).gameObject;
-        manager.unlockSuccessPrefab = Placeholder.Prefab<UnlockSuccess>("UnlockSuccess", 8).gameObject;
+        UnlockSuccess unlock = Placeholder.Prefab<UnlockSuccess>("UnlockSuccess", 8);
+        foreach (UILabel label in unlock.label) label.enabled = false;
+        manager.unlockSuccessPrefab = unlock.gameObject;
     }
 
     static GameObject Child(GameObject parent, string name)
@@ -91,7 +93,13 @@ public static class Scenes
         menu.enter.AddComponent<UIAnchor>();
         menu.moreGame.AddComponent<UIAnchor>();
         menu.endless.AddComponent<UIAnchor>();
-        foreach (Transform t in menu.scaleTrans) t.gameObject.AddComponent<TweenScale>().from = Vector3.zero;
+        // The buttons wait at zero size for the intro's tweens.
+        foreach (Transform t in menu.scaleTrans)
+        {
+            t.localScale = Vector3.zero;
+            t.gameObject.AddComponent<TweenScale>().from = Vector3.zero;
+            t.GetComponent<TweenScale>().enabled = false;
+        }
         return menu.gameObject;
     }
 
@@ -146,7 +154,7 @@ public static class Scenes
     }
 
     // Tween 0 slides the panel in (and out on restart), 1 and 2 slide it out; each star's tween
-    // shows the next star.
+    // shows the next star. The win and loss titles start hidden.
     static GameObject GameOverPanel()
     {
         GameOver over = Placeholder.Prefab<GameOver>("GameOver", 3);
@@ -161,6 +169,8 @@ public static class Scenes
             over.starS[i].enabled = false;
         }
         over.titleText = new[] { "Game Over", "Victory" };
+        over.success.SetActiveRecursively(false);
+        over.fault.SetActiveRecursively(false);
         over.awardTip.AddComponent<UILabel>();
         over.awardTip.AddComponent<TweenScale>().enabled = false;
         return over.gameObject;

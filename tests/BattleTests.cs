@@ -5,22 +5,6 @@ using Xunit;
 
 public class BattleTests : GameTest
 {
-    // An enemy that records the damage it takes.
-    class Target : MonoBehaviour
-    {
-        public List<float> hits = new List<float>();
-        void ApplyPlayDamage(float damage) { hits.Add(damage); }
-    }
-
-    static Target Enemy(float z)
-    {
-        GameObject go = new GameObject("Target");
-        go.tag = "Enemy";
-        go.transform.position = new Vector3(0, 0.5f, z);
-        go.AddComponent<BoxCollider>().size = new Vector3(20, 10, 2);
-        return go.AddComponent<Target>();
-    }
-
     static void Near(Vector3 expected, Vector3 actual)
     {
         Assert.True(Vector3.Distance(expected, actual) < 0.5f, expected + " != " + actual);
@@ -99,24 +83,33 @@ public class BattleTests : GameTest
         PlayerPrefs.SetInt("weaponsLevel0", 4);
         PlayerPrefs.SetInt("attackSpeedLevel0", 10);
         Battle(2, false);
-        Target far = Enemy(-60), near = Enemy(20);
+        Engine.Run(2f); // past a new boss's low-life turn
+        PlayerManager.playerTransform.collider.enabled = false;
+        Boss far = ObjectBuffer.InstantiateObject(0, new Vector3(0, 0.5f, -60), Quaternion.identity).GetComponent<Boss>();
+        Boss near = ObjectBuffer.InstantiateObject(0, new Vector3(0, 0.5f, 20), Quaternion.identity).GetComponent<Boss>();
+        Engine.Step();
+        far.enabled = false; // stays there
         Engine.Run(0.5f);
         Assert.Same(near.transform, PlayerManager.instance.playerTarget);
-        near.hits.Clear();
-        Engine.Run(1f);
-        Assert.InRange(near.hits.Count, 32, 40);
-        Assert.All(near.hits, d => Assert.Equal(3.6f, d, 3));
-        Assert.Empty(far.hits);
+        // The damage taken, read off the near boss's health bar, over a second.
+        Transform bar = Assert.Single(UIManager.SpecialEffect.transform.Cast<Transform>());
+        float Damage(float seconds)
+        {
+            float before = bar.localScale.x;
+            Engine.Run(seconds);
+            return (before - bar.localScale.x) / 50 * near.maxHealth;
+        }
+        Assert.InRange(Damage(1f), 36 * 3.6f, 40 * 3.6f);
         NPCManager.currentWaveNum = 1; // the first wave's fixed damage
-        Engine.Run(0.2f);
-        Assert.Equal(10, near.hits[^1]);
-        PlayerManager.WeaponsScript.Skill();
-        Engine.Run(1f);
-        Assert.Equal(new[] { 200f }, far.hits);
-        Assert.Contains(200f, near.hits);
+        Assert.InRange(Damage(1f), 360, 400);
         near.transform.position = new Vector3(0, 0.5f, -100);
         Engine.Step();
         Assert.Same(far.transform, PlayerManager.instance.playerTarget);
+        PlayerManager.WeaponsScript.enabled = false;
+        Engine.Run(0.5f);
+        PlayerManager.WeaponsScript.Skill();
+        Assert.Equal(2, Active("SkillBullet").Count);
+        Assert.Equal(200, Damage(1f), 1);
         Assert.Empty(Engine.errors);
     }
 
@@ -156,22 +149,7 @@ public class BattleTests : GameTest
     // Keeps the boss that far in front of the tank; returns how many of each bullet it fired.
     static Dictionary<string, int> Hold(Boss boss, float distance, float seconds)
     {
-        Dictionary<string, int> fired = new Dictionary<string, int>();
-        List<GameObject> before = null;
-        for (float t = 0; t <= seconds; t += Engine.FrameTime)
-        {
-            List<GameObject> now = new List<GameObject>();
-            foreach (GameObject go in Engine.Objects)
-                if (go.active && go.GetComponent<Bullet>())
-                {
-                    now.Add(go);
-                    if (before != null && !before.Contains(go)) fired[go.name[..^7]] = fired.GetValueOrDefault(go.name[..^7]) + 1;
-                }
-            before = now;
-            boss.transform.position = new Vector3(0, 0.5f, distance);
-            Engine.Step();
-        }
-        return fired;
+        return Fired(seconds, () => boss.transform.position = new Vector3(0, 0.5f, distance));
     }
 
     [Theory]

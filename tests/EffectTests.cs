@@ -1,26 +1,25 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class EffectTests : GameTest
 {
     // An instance of a blank prefab, so Awake runs after the prefab's fields are set.
-    static T Make<T>(T prefab) where T : Component { return ((GameObject)Object.Instantiate(prefab.gameObject)).GetComponent<T>(); }
+    static T Make<T>(T prefab) where T : Component { return ((GameObject)UnityEngine.Object.Instantiate(prefab.gameObject)).GetComponent<T>(); }
 
     [Fact]
     public void TimedEffectsPlayAndEndThemselves()
     {
-        CameraShake shakePrefab = Placeholder.Prefab<CameraShake>("Cam", 1);
-        shakePrefab.gameObject.AddComponent<Camera>();
-        Camera cam = Make(shakePrefab).camera;
+        Battle(2, false);
+        Camera cam = Camera.main;
         Line linePrefab = Placeholder.Prefab<Line>("Line", 2);
         linePrefab.gameObject.AddComponent<MeshFilter>();
         linePrefab.gameObject.AddComponent<MeshRenderer>();
         linePrefab.point[1].localPosition = new Vector3(0, 0, 30);
         Line line = Make(linePrefab);
-        TexAnima scorchPrefab = Placeholder.Prefab<TexAnima>("Scorch", 1);
-        scorchPrefab.gameObject.AddComponent<MeshRenderer>();
-        TexAnima scorch = Make(scorchPrefab);
+        TexAnima scorch = ObjectBuffer.InstantiateObject(28, Vector3.zero, Quaternion.identity).GetComponent<TexAnima>();
         ExploControl exploPrefab = Placeholder.Prefab<ExploControl>("Explo", 2);
         for (int i = 0; i < 2; i++)
         {
@@ -29,10 +28,8 @@ public class EffectTests : GameTest
         }
         exploPrefab.ambientEmitters[0].yOffset = 2;
         exploPrefab.ambientEmitters[1].gameObject.AddComponent<ParticleEmitter>().maxEnergy = 1;
-        ExploControl explo = (ExploControl)Object.Instantiate(exploPrefab, new Vector3(5, 0, 0), Quaternion.identity);
-        Prompt promptPrefab = Placeholder.Prefab<Prompt>("Prompt", 0);
-        promptPrefab.desTime = 0.5f;
-        GameObject prompt = Make(promptPrefab).gameObject;
+        ExploControl explo = (ExploControl)UnityEngine.Object.Instantiate(exploPrefab, new Vector3(5, 0, 0), Quaternion.identity);
+        GameObject prompt = ObjectBuffer.InstantiateObject(12, Vector3.zero, Quaternion.identity); // one second
 
         CameraShake.instance.StartShake();
         Engine.Run(0.4f);
@@ -45,21 +42,22 @@ public class EffectTests : GameTest
         Material scorchMaterial = scorch.renderer.material;
         Assert.Equal(new Vector2(0.33f, 0.33f), scorchMaterial.GetTextureScale("_MainTex"));
         Vector2 cell = scorchMaterial.GetTextureOffset("_MainTex");
-        Assert.Contains(System.Math.Round(cell.x, 2), new[] { 0, 0.33, 0.66 });
-        Assert.Contains(System.Math.Round(cell.y, 2), new[] { 0.67, 0.34, 0.01 });
+        Assert.Contains(Math.Round(cell.x, 2), new[] { 0, 0.33, 0.66 });
+        Assert.Contains(Math.Round(cell.y, 2), new[] { 0.67, 0.34, 0.01 });
         Assert.InRange(line.renderer.material.color.a, 0.1f, 0.9f);
         Assert.Empty(Active("Part0"));
-        Assert.True(prompt.active);
 
         Engine.Run(0.4f);
         Assert.Equal(new Vector3(5, 2, 0), Active("Part0")[0].transform.position);
         Assert.Empty(Active("Part1"));
+        Assert.True(prompt.active);
+        Engine.Run(0.4f);
         Assert.False(prompt.active);
         prompt.active = true;
         Engine.Run(0.4f);
         Assert.True(prompt.active);
 
-        Engine.Run(1.2f);
+        Engine.Run(0.8f);
         Assert.False(line);
         Assert.Null(Find("point1"));
         Assert.Single(Active("Part1"));
@@ -79,9 +77,9 @@ public class EffectTests : GameTest
     [Fact]
     public void EffectsFollowStateLanguageAndType()
     {
-        UIManager.gameState = UIManager.GameState.run;
-        UIManager.currentLang = "English";
-        MuzzleFlashAnimate flash = Make(Placeholder.Prefab<MuzzleFlashAnimate>("Flash", 1));
+        PlayerPrefs.SetString("lang", "English");
+        Battle(2);
+        MuzzleFlashAnimate tankFlash = PlayerManager.WeaponsScript.attribute.muzzle[0], bossFlash = Find<Boss>("FlyingBoss").muzzle[0];
         SpecialEffect warnPrefab = Placeholder.Prefab<SpecialEffect>("Warn", 1);
         warnPrefab.type = "warn";
         SpecialEffect warn = Make(warnPrefab);
@@ -91,17 +89,18 @@ public class EffectTests : GameTest
         UIViewport viewPrefab = Placeholder.Prefab<UIViewport>("Viewport", 1);
         viewPrefab.gameObject.AddComponent<Camera>();
         viewPrefab.fullSize = 2;
-        // Seen from the origin (60 degrees, 800x480), these corners sit at screen (200,360) and (600,120).
-        viewPrefab.topLeft.position = new Vector3(-4.8112522f, 2.8867513f, 10);
-        viewPrefab.bottomRight.position = new Vector3(4.8112522f, -2.8867513f, 10);
+        // Seen from the origin (60 degrees, 800x480), these corners sit at screen (100,420) and (500,300).
+        viewPrefab.topLeft.position = new Vector3(-7.2168784f, 4.330127f, 10);
+        viewPrefab.bottomRight.position = new Vector3(2.4056261f, 1.4433757f, 10);
         Camera view = Make(viewPrefab).camera;
         UnlockTip tipPrefab = Placeholder.Prefab<UnlockTip>("UnlockTip", 8);
-        UnlockSuccess successPrefab = Placeholder.Prefab<UnlockSuccess>("UnlockSuccess", 8);
-        for (int i = 0; i < 8; i++) tipPrefab.tipLabel[i].enabled = successPrefab.label[i].enabled = false;
+        for (int i = 0; i < 8; i++) tipPrefab.tipLabel[i].enabled = false;
         tipPrefab.type = "Invincible";
         UnlockTip tip = Make(tipPrefab);
-        UnlockSuccess success = Make(successPrefab);
-        success.gameObject.SendMessage("Change", "AddmoveSpeedLevel");
+        ChangeSpriteSize sizePrefab = Placeholder.Prefab<ChangeSpriteSize>("Button", 1);
+        sizePrefab.sizeCN = new Vector3(120, 40, 1);
+        sizePrefab.sizeEN = new Vector3(160, 40, 1);
+        ChangeSpriteSize size = Make(sizePrefab);
 
         SortedSet<string> names = new SortedSet<string>();
         for (int i = 0; i < 10; i++)
@@ -112,23 +111,29 @@ public class EffectTests : GameTest
         Assert.Equal(new[] { "UI_TextEffect_Warning_EN01", "UI_TextEffect_Warning_EN02" }, names);
         Assert.Equal(new Vector3(0, -69, 0), warn.transform.localPosition);
         Assert.Equal(new Vector3(0, 106, 0), boss.transform.localPosition);
-        Assert.NotEqual(Vector3.one, flash.transform.localScale);
-        Assert.InRange(flash.transform.localEulerAngles.z, 0.01f, 90f);
-        Assert.Equal(0.25f, view.rect.x, 4);
-        Assert.Equal(0.25f, view.rect.y, 4);
-        Assert.Equal(0.5f, view.rect.width, 4);
-        Assert.Equal(0.5f, view.rect.height, 4);
-        Assert.Equal(1f, view.orthographicSize, 4);
-        Assert.Equal(new[] { 6 }, System.Array.FindAll(new[] { 0, 1, 2, 3, 4, 5, 6, 7 }, i => tip.tipLabel[i].enabled));
-        Assert.Equal(new[] { 4 }, System.Array.FindAll(new[] { 0, 1, 2, 3, 4, 5, 6, 7 }, i => success.label[i].enabled));
+        foreach (MuzzleFlashAnimate flash in new[] { tankFlash, bossFlash })
+        {
+            Assert.NotEqual(Vector3.one, flash.transform.localScale);
+            Assert.InRange(flash.transform.localEulerAngles.z, 0.01f, 90f);
+        }
+        Rect r = view.rect;
+        Assert.Equal(new[] { 0.125f, 0.625f, 0.5f, 0.25f, 0.5f }, new[] { r.x, r.y, r.width, r.height, view.orthographicSize }.Select(f => MathF.Round(f, 4)));
+        Assert.Equal(new[] { 6 }, Enumerable.Range(0, 8).Where(i => tip.tipLabel[i].enabled));
+        Assert.Equal(size.sizeEN, size.transform.localScale);
+        Assert.Equal(new Vector3(160, 40, 0), size.thisCollider.size);
 
         UIManager.currentLang = "Chinese";
+        size.gameObject.active = false;
+        size.gameObject.active = true;
+        Assert.Equal(size.sizeCN, size.transform.localScale);
         Engine.Run(0.1f);
         Assert.StartsWith("UI_TextEffect_Warning_CN0", warn.warnSprite.spriteName);
-        flash.fireRender.enabled = false;
-        Vector3 scale = flash.transform.localScale;
+        // A muzzle whose fire is off rests.
+        PlayerManager.WeaponsScript.enabled = false;
+        tankFlash.fireRender.enabled = false;
+        Vector3 scale = tankFlash.transform.localScale;
         Engine.Step();
-        Assert.Equal(scale, flash.transform.localScale);
+        Assert.Equal(scale, tankFlash.transform.localScale);
         Engine.Run(2f);
         Assert.False(warn);
         Assert.True(boss);

@@ -11,7 +11,7 @@ using Xunit;
 
 public abstract class GameTest : IDisposable
 {
-    readonly string prefs = Path.GetTempFileName();
+    protected readonly string prefs = Path.GetTempFileName();
     readonly TextWriter output = Console.Out;
 
     protected GameTest()
@@ -70,6 +70,27 @@ public abstract class GameTest : IDisposable
         Send("UI ShowLoading");
         if (!boss) NPCManager.enemyState = NPCManager.EnemyState.Clear;
         if (Find("Strengthen")) Send("Strengthen Exit");
+    }
+
+    // Runs frames for that long, each after the given step; returns how many of each bullet were fired.
+    protected static Dictionary<string, int> Fired(float seconds, Action step = null)
+    {
+        Dictionary<string, int> fired = new Dictionary<string, int>();
+        List<GameObject> before = null;
+        for (float t = 0; t <= seconds; t += Engine.FrameTime)
+        {
+            List<GameObject> now = new List<GameObject>();
+            foreach (GameObject go in Engine.Objects)
+                if (go.active && go.GetComponent<Bullet>())
+                {
+                    now.Add(go);
+                    if (before != null && !before.Contains(go)) fired[go.name[..^7]] = fired.GetValueOrDefault(go.name[..^7]) + 1;
+                }
+            before = now;
+            step?.Invoke();
+            Engine.Step();
+        }
+        return fired;
     }
 
     protected static List<GameObject> Active(string name)

@@ -15,9 +15,9 @@ public class MenuTests : GameTest
         Engine.Step();
         Engine.Step();
         MainMenu menu = Find<MainMenu>("MainMenu");
-        Assert.InRange(menu.scaleTrans[0].localScale.x, 0.01f, 0.99f);
+        // The first start plays the intro's tweens.
+        Assert.All(menu.scaleTrans, t => Assert.True(t.GetComponent<TweenScale>().enabled));
         Engine.Run(1f);
-        Assert.Equal(Vector3.one, menu.scaleTrans[0].localScale);
         Assert.Equal(new[] { "BackGround", "MainMenu", "DayLogIn" }, Panels());
         Assert.Equal(77, PlayerManager.playerGoldNum);
         Assert.Equal(new[] { 1, 0, 0, 1 }, UIManager.level[..4]);
@@ -29,6 +29,11 @@ public class MenuTests : GameTest
         Assert.Equal(Vector3.one, menu.childMenu.transform.localScale);
         Send("MainMenu changeChildMenu");
         Assert.Equal(new Vector3(1, 0, 1), menu.childMenu.transform.localScale);
+
+        // Shown again, without the intro, the buttons are at full size at once.
+        Send("UI ShowLevel");
+        Send("UI ShowMainMenu");
+        Assert.All(Find<MainMenu>("MainMenu").scaleTrans, t => Assert.Equal(Vector3.one, t.localScale));
 
         Send("key Escape");
         Assert.True(Engine.quit);

@@ -51,22 +51,35 @@ public class PauseTests : GameTest
         Assert.True(Engine.quit);
     }
 
-    [Fact]
-    public void OnlyBoughtBuffsAreGreyedOut()
+    // Buys a buff from the pause menu; its charge is polled once play resumes. Returns the menu opened again.
+    static GamePause Buy(string buff)
     {
-        Battle(1);
-        PlayerManager.DoubleGold = true;
         Send("UI ShowPause");
-        GamePause pause = Find<GamePause>("GamePause");
+        Send("GamePause buyBuffer " + buff);
+        Send("GamePause PausePanel Close");
+        Send("NewTips CloseThis");
+        Send("UI ShowPause");
+        return Find<GamePause>("GamePause");
+    }
+
+    [Fact]
+    public void BuffsBoughtInThePauseMenuWorkAndAreGreyedOut()
+    {
+        Paid();
+        Battle(1);
+        GamePause pause = Buy("DoubleGold");
+        Assert.True(PlayerManager.DoubleGold);
         Assert.False(pause.doubelGoldBox.enabled);
         Assert.Equal(0.5f, pause.doubelGoldLabel.alpha);
         Assert.True(pause.invincibleBox.enabled);
         Assert.Equal(1f, pause.invincibleLabel.alpha);
-        PlayerManager.Invincible = true;
         Send("GamePause PausePanel Close");
-        Send("UI ShowPause");
-        pause = Find<GamePause>("GamePause");
+        pause = Buy("Invicinble");
         Assert.False(pause.invincibleBox.enabled);
         Assert.Equal(0.5f, pause.invincibleLabel.alpha);
+        Send("GamePause PausePanel Close");
+        PlayerManager.ApplyNPCDamage(50);
+        Assert.Equal(100f, PlayerManager.playerHP);
+        Assert.Empty(Engine.errors);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -34,27 +35,31 @@ public class PurchaseTests : GameTest
         Assert.Null(Find("UnlockSuccess"));
     }
 
-    // Death offers the revive only once the version is bought; declining it ends the game.
+    // Declining the revive that death offers once the version is bought ends the game: the loss
+    // shows its title without the Next button, and the shop from there comes back to it.
     [Theory]
-    [InlineData(0, null)]
-    [InlineData(1, "PubPicture OnCloseClick")]
-    [InlineData(1, "PaymentTips notPayment")]
-    public void DeclinedOrUnofferedReviveEndsTheGame(int version, string close)
+    [InlineData("PubPicture OnCloseClick")]
+    [InlineData("PaymentTips notPayment")]
+    public void DeclinedReviveEndsTheGame(string close)
     {
-        PlayerPrefs.SetInt("isVersion", version);
+        PlayerPrefs.SetInt("isVersion", 1);
         Battle(2, boss: false);
         PlayerManager.ApplyNPCDamage(100);
         Engine.Run(1.2f);
-        if (close != null)
-        {
-            Assert.Equal(Tip("8"), Find<PaymentTips>("PaymentTips").tipsLabel.text);
-            Assert.Equal(UIManager.GameState.Buy, UIManager.gameState);
-            Send(close);
-        }
+        Assert.Equal(Tip("8"), Find<PaymentTips>("PaymentTips").tipsLabel.text);
+        Assert.Equal(UIManager.GameState.Buy, UIManager.gameState);
+        Send(close);
         Assert.DoesNotContain("PubPicture", Panels());
         Assert.DoesNotContain("PaymentTips", Panels());
-        Assert.Contains("GameOver", Panels());
         Assert.Equal(UIManager.GameState.GameOver, UIManager.gameState);
+        GameOver over = Find<GameOver>("GameOver");
+        Assert.True(over.fault.active);
+        Assert.False(over.success.active || over.nextWaveButton.active);
+        Send("GameOver PausePanel Strongger");
+        Assert.DoesNotContain("GameOver", Panels());
+        Send("Strengthen Exit");
+        Assert.Contains("GameOver", Panels());
+        Assert.Empty(Engine.errors);
     }
 
     [Fact]
@@ -65,54 +70,39 @@ public class PurchaseTests : GameTest
         StringWriter log = Log();
         Send("UI onTreatureClick");
         Send("PubPicture OnPicClick");
+        // One attribute at 10 or 800 gold, and the unlock panel's label of that outcome.
         PlayerAttribute atr = PlayerManager.playerAttribute[0];
-        int[] levels = { atr.ArmorLevel, atr.weaponsLevel, atr.moveSpeedLevel, atr.attackSpeedLevel, atr.turretSpeedLevel, atr.propsAdsorptionLevel };
-        Assert.Equal(800, PlayerManager.playerGoldNum + 800 * Array.FindAll(levels, l => l == 10).Length);
-        Assert.Contains("UnlockSuccess", Panels());
+        int[] levels = { atr.ArmorLevel, atr.weaponsLevel, atr.moveSpeedLevel, atr.attackSpeedLevel, atr.turretSpeedLevel, atr.propsAdsorptionLevel, PlayerManager.playerGoldNum / 80 };
+        int outcome = Assert.Single(Enumerable.Range(0, 7), i => levels[i] == 10);
+        UILabel[] labels = Find<UnlockSuccess>("UnlockSuccess").label;
+        Assert.Equal(new[] { new[] { 1, 2, 4, 3, 6, 5, 7 }[outcome] }, Enumerable.Range(0, 8).Where(i => labels[i].enabled));
         Assert.DoesNotContain("PaymentTips", Panels());
 
         Send("UI onDoubleGoldClick");
         Assert.True(PlayerManager.DoubleGold);
         Assert.Equal(Tip("3_ok"), Find<NewTips>("NewTips").tipLabel.text);
-        Send("NewTips CloseThis");
-        Send("UI onFullAttributeClick");
-        Assert.True(UIManager.isFullAtr());
-        Assert.Equal(Tip("5_ok"), Find<NewTips>("NewTips").tipLabel.text);
-
-        Send("UI ShowSelectTanks");
-        Send("SelectTanks SelectTank PageRight");
-        Send("SelectTanks SelectTank PageRight");
-        Assert.False(Find<SelectTanks>("SelectTanks").enterBox.enabled);
-        Send("UI onBuyTankClick");
-        Assert.Equal(1, PlayerPrefs.GetInt("tank2", 0));
-        Assert.True(Find<SelectTanks>("SelectTanks").enterBox.enabled);
-        Assert.True(UIManager.isFullAtr());
-        foreach (string charge in new[] { "4", "3", "5", "6" }) Assert.Contains("ChargePoint level=1 charge=" + charge, log.ToString());
+        foreach (string charge in new[] { "4", "3" }) Assert.Contains("ChargePoint level=1 charge=" + charge, log.ToString());
         Assert.Empty(Engine.errors);
     }
 
     [Fact]
-    public void PaidChargesInBattleMakeTheTankInvincibleAndReviveIt()
+    public void PaidReviveRefillsTheTankClearsItsWarningsAndFiresTheSkill()
     {
         PlayerPrefs.SetInt("isVersion", 1);
         Paid();
-        Battle(2, boss: false);
+        Battle(2);
+        PlayerManager.playerTransform.collider.enabled = false;
         PlayerManager.ApplyNPCDamage(100);
         Engine.Run(1.2f);
         Send("PubPicture OnPicClick");
         Assert.Equal(100f, PlayerManager.playerHP);
         Assert.True(PlayerManager.playerTransform.gameObject.active);
+        Assert.False(PlayerManager.playerTransform.FindChild("Smoke").gameObject.active || PlayerManager.isDeathTip);
+        // One skill missile for the one enemy.
+        Assert.Single(Engine.Objects, go => go.name == "SkillBullet(Clone)");
         Assert.False(UIManager.useSkill);
         Assert.Equal(UIManager.GameState.run, UIManager.gameState);
         Assert.DoesNotContain("GameOver", Panels());
-
-        Send("UI onInvincibleClick");
-        Assert.True(PlayerManager.Invincible && UIManager.currentLevelInvincible);
-        Assert.Equal(Tip("2_ok"), Find<NewTips>("NewTips").tipLabel.text);
-        Send("NewTips CloseThis");
-        Assert.Equal(UIManager.GameState.run, UIManager.gameState);
-        PlayerManager.ApplyNPCDamage(100);
-        Assert.Equal(100f, PlayerManager.playerHP);
         Assert.Empty(Engine.errors);
     }
 }

@@ -4,7 +4,7 @@ using Xunit;
 public class SelectTests : GameTest
 {
     [Fact]
-    public void SettingsSwitchLanguageQualityAndModeAndShowSavedVolumes()
+    public void SettingsSwitchLanguageQualityAndModeShowSavedVolumesAndSurviveARestart()
     {
         PlayerPrefs.SetFloat("music", 0.4f);
         PlayerPrefs.SetFloat("sound", 0.6f);
@@ -17,31 +17,27 @@ public class SelectTests : GameTest
         Assert.True(setting.qualityOption[1].enabled && !setting.qualityOption[0].enabled);
         UILabel sound = setting.switcher[1].GetComponent<UILabel>();
         Assert.Equal("音效", sound.text);
-
-        GameObject button = new GameObject("Button");
-        button.active = false;
-        ChangeSpriteSize size = button.AddComponent<ChangeSpriteSize>();
-        size.thisCollider = button.AddComponent<BoxCollider>();
-        size.sizeEN = new Vector3(160, 40, 1);
         Send("Setting ChangeLang English");
-        button.active = true;
         Assert.Equal("Sound", sound.text);
-        Assert.Equal(size.sizeEN, button.transform.localScale);
-        Assert.Equal(new Vector3(160, 40, 0), size.thisCollider.size);
 
-        Send("Setting SetQuality High");
-        Assert.Equal(0, UIManager.gameQuality);
-        Assert.True(setting.qualityOption[0].enabled && !setting.qualityOption[1].enabled);
         GameQuality quality = Find<GameQuality>("GameQuality");
         Send("GameQuality SetQuality Low");
         Assert.Equal(1, UIManager.gameQuality);
         Assert.True(quality.qualityOption[1].enabled && !quality.qualityOption[0].enabled);
+        Send("Setting SetQuality High");
+        Assert.Equal(0, UIManager.gameQuality);
+        Assert.True(setting.qualityOption[0].enabled && !setting.qualityOption[1].enabled);
         GameMode mode = Find<GameMode>("GameMode");
         Send("GameMode SelectGameMode Survive");
         Assert.Equal(2, UIManager.gameModeVal);
         Assert.True(mode.modeOption[1].enabled && !mode.modeOption[0].enabled);
         Send("GameMode SelectGameMode Normal");
         Assert.Equal(1, UIManager.gameModeVal);
+
+        Send("UI ShowMainMenu");
+        Engine.Reset(prefs);
+        Start();
+        Assert.Equal(("English", 0), (UIManager.currentLang, UIManager.gameQuality));
     }
 
     [Fact]
@@ -78,6 +74,9 @@ public class SelectTests : GameTest
         Assert.Equal("UI_PageNumber02", levels.levelPage[4].spriteName);
         Assert.False(levels.pageCollider[1].enabled || levels.enterButton.enabled);
         Assert.True(levels.levelLock[9].enabled);
+        Send("Levels SelectLevel PageLeft");
+        Assert.Equal("UI_PageNumber02", levels.levelPage[3].spriteName);
+        Assert.True(levels.pageCollider[1].enabled);
         Assert.Empty(Engine.errors);
     }
 
@@ -140,6 +139,9 @@ public class SelectTests : GameTest
         Assert.True(select.enterBox.enabled && UIManager.isFullAtr());
         Assert.False(select.strongger.active);
         Assert.Equal(10, PlayerPrefs.GetInt("propsAdsorptionLevel2", 0));
+        Send("SelectTanks SelectTank PageLeft");
+        Assert.Equal(1, PlayerManager.currentTank);
+        Assert.True(select.tankPageCollider[1].enabled);
         Assert.Empty(Engine.errors);
     }
 }

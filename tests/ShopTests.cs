@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -36,6 +35,11 @@ public class ShopTests : GameTest
         Assert.Equal(82, PlayerManager.playerGoldNum);
         Assert.Equal(0, atr.weaponsLevel + atr.ArmorLevel + atr.propsAdsorptionLevel);
         Assert.False(shop.weaponsLight[1].enabled);
+        // Closed, the shop brings tank select back with its Strengthen button while attributes are not full.
+        Send("Strengthen Exit");
+        Assert.True(select.strongger.active);
+        Send("SelectTanks OnStronggerClick");
+        shop = Find<GameShop>("Strengthen");
         Send("UI onFullAttributeClick");
         Assert.False(UIManager.isFullAtr());
         Paid();
@@ -70,25 +74,30 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void ExitInBattlePutsTheBoughtMeshesAndFireIntervalOnTheTank()
+    public void TheBattlesShopButtonPutsTheBoughtMeshesAndFireRateOnTheTank()
     {
-        PlayerPrefs.SetInt("gold", 110);
+        PlayerPrefs.SetInt("gold", 500);
         PlayerPrefs.SetInt("weaponsLevel0", 2);
         PlayerPrefs.SetInt("ArmorLevel0", 2);
-        Battle(2);
+        PlayerPrefs.SetInt("attackSpeedLevel0", 9);
+        Battle(2, false);
+        // A boss standing still that the bullets pass through.
+        Boss boss = ObjectBuffer.InstantiateObject(0, new Vector3(0, 0.5f, 60), Quaternion.identity).GetComponent<Boss>();
+        boss.enabled = boss.collider.enabled = false;
         Weapons weapons = PlayerManager.WeaponsScript;
         Assert.True(weapons.attribute.weapons[0].enabled);
-        PlayerManager.ApplyNPCDamage(100);
-        Engine.Run(2f);
-        Send("GameOver PausePanel Strongger");
+        int fired = Fired(1f)["PlayerBullet"];
+        Send("UI ShowStrengthen shopButton");
         Send("Strengthen AttributeChange Button1");
         Send("Strengthen AttributeChange Button2");
         Send("Strengthen AttributeChange Button4");
         Send("Strengthen Exit");
         Assert.True(weapons.attribute.weapons[1].enabled && weapons.attribute.armors[1].enabled);
         Assert.False(weapons.attribute.weapons[0].enabled || weapons.attribute.armors[0].enabled);
-        Assert.Equal(0.24f, typeof(Weapons).GetField("_fireInterval", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(weapons));
-        Assert.Contains("GameOver", Panels());
+        // Four guns every 0.13 s (seven frames), then every 0.1 s.
+        Assert.Equal(new[] { 32, 40 }, new[] { fired, Fired(1f)["PlayerBullet"] });
+        Assert.Equal(UIManager.GameState.run, UIManager.gameState);
+        Assert.Empty(Engine.errors);
     }
 
     [Fact]

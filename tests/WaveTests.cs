@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -10,6 +11,13 @@ public class WaveTests : GameTest
         boss.SendMessage("ApplyPlayDamage", 1e6f);
         if (boss.active) boss.SendMessage("ApplyPlayDamage", 1e6f);
         Engine.Run(1f);
+    }
+
+    // The win's award, above that gold and those bombs, is the one its text names.
+    static void Award(int gold, int bombs)
+    {
+        int i = Array.IndexOf(new[] { (5, 0), (13, 0), (0, 1) }, (PlayerManager.playerGoldNum - gold, PlayerManager.BoomNum - bombs));
+        Assert.Equal(new[] { "恭喜您获得5金币！", "恭喜您获得13金币！", "恭喜您获得1个炸弹！" }[i], Find<GameOver>("GameOver").awardTip.GetComponent<UILabel>().text);
     }
 
     [Fact]
@@ -56,20 +64,21 @@ public class WaveTests : GameTest
         PlayerPrefs.SetInt("isVersion", 1);
         Battle(4);
         int gold = PlayerManager.playerGoldNum, bombs = PlayerManager.BoomNum;
+        PlayerManager.playerHP = 70;
         Win();
         Assert.Equal(UIManager.GameState.GameWin, UIManager.gameState);
         Assert.Contains("GameOver", Panels());
         Assert.Equal(3, UIManager.oneLevelStarNum[3]);
         Assert.Equal(3, UIManager.levelStarNum[3]);
-        Assert.Contains((PlayerManager.playerGoldNum - gold, PlayerManager.BoomNum - bombs), new[] { (5, 0), (13, 0), (0, 1) });
-        Assert.NotEqual("", Find<GameOver>("GameOver").awardTip.GetComponent<UILabel>().text);
+        Award(gold, bombs);
 
         Send("GameOver PausePanel NextWave");
         Assert.Contains("Strengthen", Panels());
         Assert.DoesNotContain("GameOver", Panels());
         Send("Strengthen Exit");
         Assert.Equal(5, NPCManager.currentWaveNum);
-        Assert.Equal(1, UIManager.level[4]);
+        Assert.Equal(1, PlayerPrefs.GetInt("level4", 0));
+        Assert.Equal(100, PlayerManager.playerHP);
         Assert.Equal(UIManager.GameState.run, UIManager.gameState);
         Assert.DoesNotContain("GameOver", Panels());
         Assert.NotNull(Find("Boss"));
@@ -106,6 +115,24 @@ public class WaveTests : GameTest
         Win();
         Assert.Equal(stars, UIManager.oneLevelStarNum[2]);
         Assert.Equal(best, UIManager.levelStarNum[2]);
+        Assert.Empty(Engine.errors);
+    }
+
+    // Paid, the version brings 400 gold, 2 bombs and the win's panel.
+    [Fact]
+    public void TheTrialOffersTheVersionAfterAWinAndPaidItOpensLevelTwoAndShowsTheWin()
+    {
+        Battle(1);
+        int gold = PlayerManager.playerGoldNum, bombs = PlayerManager.BoomNum;
+        Win();
+        Paid();
+        Send("PubPicture OnPicClick");
+        Assert.Equal(1, PlayerPrefs.GetInt("isVersion", 0));
+        Assert.Equal(1, PlayerPrefs.GetInt("level1", 0));
+        Award(gold + 400, bombs + 2);
+        GameOver over = Find<GameOver>("GameOver");
+        Assert.True(over.success.active && over.nextWaveButton.active);
+        Assert.False(over.fault.active);
         Assert.Empty(Engine.errors);
     }
 
