@@ -97,8 +97,9 @@ public static class Scenes
         foreach (Transform t in menu.scaleTrans)
         {
             t.localScale = Vector3.zero;
-            t.gameObject.AddComponent<TweenScale>().from = Vector3.zero;
-            t.GetComponent<TweenScale>().enabled = false;
+            TweenScale intro = t.gameObject.AddComponent<TweenScale>();
+            intro.from = Vector3.zero;
+            intro.enabled = false;
         }
         return menu.gameObject;
     }
