@@ -76,7 +76,8 @@ public static class Program
                 return null;
         }
         if (words.Length < 2) return "usage: <object> <message> [<argument>]";
-        if (!Buttons.Contains(words[0] + " " + words[1]) && !Buttons.Contains(string.Join(" ", words))) return string.Join(" ", words) + " is not a button of the scene";
+        string line = string.Join(" ", words);
+        if (!Buttons.Contains(words[0] + " " + words[1]) && !Buttons.Contains(line)) return line + " is not a button of the scene";
         return Send(words[0], words[1], words.Length > 2 ? words[2] : null);
     }
 

@@ -72,7 +72,7 @@ public abstract class GameTest : IDisposable
         if (Find("Strengthen")) Send("Strengthen Exit");
     }
 
-    // Runs frames for that long, each after the given step; returns how many of each bullet were fired.
+    // Runs frames for that long, the given step before each; returns how many of each bullet were fired.
     protected static Dictionary<string, int> Fired(float seconds, Action step = null)
     {
         Dictionary<string, int> fired = new Dictionary<string, int>();
