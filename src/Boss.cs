@@ -89,8 +89,8 @@ public class Boss : MonoBehaviour {
 	private void ApplyPlayDamage(float damage){
 		_currentHealth -= damage;
 		_flash.Flash();
-		//Boss可飞 且 生命值小于一半 且距离上次低于一半时间2s 视为低血boss会进入低血状态
-		if(canFly && _currentHealth <= maxHealth*0.5f && Time.time >= lowlifeTime+2f){
+		//Boss可飞 且 未死 且 生命值小于一半 且距离上次低于一半时间2s 视为低血boss会进入低血状态
+		if(canFly && _currentHealth > 0 && _currentHealth <= maxHealth*0.5f && Time.time >= lowlifeTime+2f){
 			bossState = BossState.LowLife;
 			isLowLife = true;
 			lowlifeTime = Time.time;

@@ -59,6 +59,7 @@ public class Bullet : MonoBehaviour
 				Instantiate(selfDestruction,_thisTransform.position,_thisTransform.rotation);
 			}
 			ObjectBuffer.DestroyBufferObject(gameObject);
+			return;
 		}
 
 		if(UIManager.gameState!=UIManager.GameState.run){

@@ -61,6 +61,7 @@ public class GamePause : MonoBehaviour {
 	}
 
 	public void buyBuffer(GameObject obj){
+		CancelInvoke("checkBuy");
 		InvokeRepeating("checkBuy",0.0f,0.3f);
 		if(obj.name=="DoubleGold"){
 			UIManager.UIMANAGER.SendMessage("onDoubleGoldClick");

@@ -85,10 +85,10 @@ public class Line : MonoBehaviour
 	}
 
 	void ChangeMesh(Vector3 vec){
-		newVertices [0]=point[0].position-vec;
-		newVertices [1]=point[0].position+vec;
-		newVertices [2]=point[1].position-vec;
-		newVertices [3]=point[1].position+vec;
+		newVertices [0]=point1.position-vec;
+		newVertices [1]=point1.position+vec;
+		newVertices [2]=point2.position-vec;
+		newVertices [3]=point2.position+vec;
 		thisMeshFilter.mesh.vertices=newVertices;
 	}
 

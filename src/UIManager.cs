@@ -34,7 +34,7 @@ public class UIManager : MonoBehaviour {
 	public static float MusicVulome = 1f;
 	public static float SoundVulome = 1f;
 
-	public static int preDay;
+	public static int preDay;	//上次登录日: 公元1年1月1日起的天数
 	public static int dayLogIndex;
 
 	public static int[] level = new int[50];
@@ -87,7 +87,7 @@ public class UIManager : MonoBehaviour {
 	void Start () {
 		ShowBackGround();
 		ShowMainMenu();
-		if(preDay != System.DateTime.Now.Day){
+		if(preDay != (System.DateTime.Today-System.DateTime.MinValue).Days){
 			dayLogIn = AddPanel(dayLogInPrefab);
 		}
 	}

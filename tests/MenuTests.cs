@@ -4,6 +4,9 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
+    // The log-in day as saved: days since 1 January of year 1, so yesterday holds across a month.
+    static readonly int today = (DateTime.Today - DateTime.MinValue).Days;
+
     [Fact]
     public void StartLoadsProgressShowsTheMenuAndEscapeQuitsThroughTheSdk()
     {
@@ -42,14 +45,14 @@ public class MenuTests : GameTest
     [Fact]
     public void NextDayReturnRaisesTheStreakAndCollectingPaysThatDay()
     {
-        PlayerPrefs.SetInt("preDay", DateTime.Now.Day - 1);
+        PlayerPrefs.SetInt("preDay", today - 1);
         PlayerPrefs.SetInt("dayLogIndex", 2);
         Start();
         Assert.Equal(3, UIManager.dayLogIndex);
         Send("DayLogIn ReceiveRewards");
         Assert.Equal(350, PlayerManager.playerGoldNum);
         Assert.DoesNotContain("DayLogIn", Panels());
-        Assert.Equal(DateTime.Now.Day, PlayerPrefs.GetInt("preDay", 0));
+        Assert.Equal(today, PlayerPrefs.GetInt("preDay", 0));
         Assert.Equal(350, PlayerPrefs.GetInt("gold", 0));
     }
 
@@ -58,7 +61,7 @@ public class MenuTests : GameTest
     [InlineData(-3, 3, 0)]
     public void StreakStopsAtFourAndAGapResetsIt(int daysAgo, int streak, int expected)
     {
-        PlayerPrefs.SetInt("preDay", DateTime.Now.Day + daysAgo);
+        PlayerPrefs.SetInt("preDay", today + daysAgo);
         PlayerPrefs.SetInt("dayLogIndex", streak);
         Start();
         Assert.Equal(expected, UIManager.dayLogIndex);
@@ -67,7 +70,7 @@ public class MenuTests : GameTest
     [Fact]
     public void NoLogInPanelTheSameDay()
     {
-        PlayerPrefs.SetInt("preDay", DateTime.Now.Day);
+        PlayerPrefs.SetInt("preDay", today);
         Start();
         Assert.DoesNotContain("DayLogIn", Panels());
     }
