@@ -78,7 +78,7 @@ public class PlayerManager : MonoBehaviour {
         {
             return false;
         }
-        return true; ;
+        return true;
     }
     //增加HP
     public static void AddHP(float hp)

@@ -133,20 +133,16 @@ public class TankMoveController : MonoBehaviour {
 	void  FixedUpdate (){
 		if(UIManager.gameState!=UIManager.GameState.run)
 			return;
-		Vector3 magic = Vector3.zero;
 		motor.movementDirection = joystickLeft.position.x * screenMovementRight + joystickLeft.position.y * screenMovementForward;
 		
 		motor.facingDirection = motor.movementDirection;
-		magic = motor.facingDirection;
 		if(motor.movementDirection.sqrMagnitude > 1)
 				motor.movementDirection.Normalize();
 		
 		motor.turretDirection = joystickRight.position.x * screenMovementRight + joystickRight.position.y * screenMovementForward;
 		
 		character.position = new Vector3(character.position.x, 0.5f, character.position.z);
-		Vector3 ch_pos=character.position;
-		
-		Vector3 camera_pos=(ch_pos);
+		Vector3 camera_pos=character.position;
 		//limits the bounds of the camera
 		if (camera_pos.z>38f)
 			camera_pos=new Vector3(camera_pos.x,camera_pos.y,38f);
@@ -157,9 +153,8 @@ public class TankMoveController : MonoBehaviour {
 		if (camera_pos.x<-77f)
 			camera_pos=new Vector3(-77f,camera_pos.y,camera_pos.z);
 		
-		Vector3 player_post=camera_pos + initOffsetToPlayer + magic*cameraPreview;
-		Vector3 newcameraPostion=Vector3.SmoothDamp(mainCameraTransform.position,player_post,ref cameraVelocity,cameraSmoothing);
-		mainCameraTransform.position = newcameraPostion;
+		Vector3 cameraTarget=camera_pos + initOffsetToPlayer + motor.facingDirection*cameraPreview;
+		mainCameraTransform.position = Vector3.SmoothDamp(mainCameraTransform.position,cameraTarget,ref cameraVelocity,cameraSmoothing);
 		
 		cameraOffset = mainCameraTransform.position - character.position;
 }
