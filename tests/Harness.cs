@@ -84,7 +84,7 @@ public abstract class GameTest : IDisposable
                 if (go.active && go.GetComponent<Bullet>())
                 {
                     now.Add(go);
-                    if (before != null && !before.Contains(go)) fired[go.name[..^7]] = fired.GetValueOrDefault(go.name[..^7]) + 1;
+                    if (before != null && !before.Contains(go)) fired[Program.NameOf(go)] = fired.GetValueOrDefault(Program.NameOf(go)) + 1;
                 }
             before = now;
             step?.Invoke();
