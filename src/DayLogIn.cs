@@ -16,7 +16,7 @@ public class DayLogIn : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		NGUITools.SetActive(getSuccess, false);
-		if(UIManager.preDay==(System.DateTime.Today-System.DateTime.MinValue).Days-1){
+		if(UIManager.preDay==UIManager.today-1){
 			UIManager.dayLogIndex++;
 			if(UIManager.dayLogIndex>=4) UIManager.dayLogIndex=4;
 		}else{
@@ -26,7 +26,7 @@ public class DayLogIn : MonoBehaviour {
 		for(int i=0; i<UIManager.dayLogIndex; i++){
 			reward[i].alpha=1;
 		}
-		UIManager.preDay=(System.DateTime.Today-System.DateTime.MinValue).Days;
+		UIManager.preDay=UIManager.today;
 		backSprite.localPosition=new Vector3(-274+(UIManager.dayLogIndex*138),54,0);
 	}
 	IEnumerator ReceiveRewards () {

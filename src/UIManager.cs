@@ -36,6 +36,7 @@ public class UIManager : MonoBehaviour {
 
 	public static int preDay;	//上次登录日: 公元1年1月1日起的天数
 	public static int dayLogIndex;
+	public static int today { get { return (System.DateTime.Today-System.DateTime.MinValue).Days; } }	//今天, 与preDay同单位
 
 	public static int[] level = new int[50];
 	public static int[] levelStarNum = new int[50];
@@ -87,7 +88,7 @@ public class UIManager : MonoBehaviour {
 	void Start () {
 		ShowBackGround();
 		ShowMainMenu();
-		if(preDay != (System.DateTime.Today-System.DateTime.MinValue).Days){
+		if(preDay != today){
 			dayLogIn = AddPanel(dayLogInPrefab);
 		}
 	}
